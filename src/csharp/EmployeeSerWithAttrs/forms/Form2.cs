@@ -618,7 +618,7 @@ public class Form1 : System.Windows.Forms.Form
 		for (int i=0; i<NumberOfIterations; i++)
 		{
 			// execute
-			XmlTextReader xtr = (XmlTextReader)cmd.ExecuteXmlReader();
+			XmlReader xtr = cmd.ExecuteXmlReader();
 
 			// deserialize
 			if (ser.CanDeserialize(xtr)) 
@@ -953,10 +953,11 @@ public class Form1 : System.Windows.Forms.Form
 		for (int i=0; i<NumberOfIterations; i++)
 		{
 			// execute
-			XmlTextReader xtr = (XmlTextReader)cmd.ExecuteXmlReader();
+			XmlReader xtr = cmd.ExecuteXmlReader();
 
 			// manually read XML
 			emp = new Employee();
+			emp.ID = empID;			// important!!
 		
 			xtr.Read();  // "move ahead one row"
 
