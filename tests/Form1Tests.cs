@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -55,6 +56,29 @@ public class Form1Tests
 		Assert.Equal((DateTime.Now.Year - 1948).ToString(), Text("EmpAge"));
 		Assert.Equal(new[] { "Wilton", "Neward" }, Territories("EmpTerritories"));
 		Assert.EndsWith(" ms", Text("PerfCounter"));
+	}
+
+	[Fact]
+	public void MainOpensTheWindow()
+	{
+		string title = null;
+		Thread main = new Thread(() =>
+		{
+			EventHandler shown = null;
+			shown = (sender, e) =>
+			{
+				Application.Idle -= shown;
+				title = Application.OpenForms[0].Text;
+				Application.OpenForms[0].Close();
+			};
+			Application.Idle += shown;
+			typeof(Form1).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		});
+		main.SetApartmentState(ApartmentState.STA);
+		main.Start();
+
+		Assert.True(main.Join(TimeSpan.FromMinutes(1)));
+		Assert.Equal("Serializing SQL data to classes", title);
 	}
 
 	[Fact]
