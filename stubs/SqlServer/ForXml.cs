@@ -41,8 +41,11 @@ static class ForXml
 			string element = alias.Success ? alias.Groups[1].Value : table;
 			int level = levels.FindIndex(l => l.Element == element);
 			if (level < 0)
+			{
+				level = levels.Count;
 				levels.Add((element, new List<int>()));
-			levels[level < 0 ? levels.Count - 1 : level].Columns.Add(i);
+			}
+			levels[level].Columns.Add(i);
 		}
 
 		var text = new StringBuilder();
