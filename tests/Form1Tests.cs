@@ -139,5 +139,9 @@ public class Form1Tests
 		object employee = typeof(Form1).GetMethod("LoadEmployeeData", Private).Invoke(form, new object[] { 99, false });
 
 		Assert.Null(employee);
+
+		Load("ButtonLoad", 99, false, 1);
+
+		Assert.Equal("", Text("EmpID"));
 	}
 }

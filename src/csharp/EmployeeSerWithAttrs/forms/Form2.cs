@@ -593,7 +593,8 @@ public class Form1 : System.Windows.Forms.Form
 		TimeSpan diff1 = end1.Subtract(start1);
 		PerfCounter.Text = diff1.TotalMilliseconds.ToString() + " ms";
 
-		ShowEmployeeData(emp);		
+		if (emp != null)
+			ShowEmployeeData(emp);		
 	}
 
 	/// <summary>
