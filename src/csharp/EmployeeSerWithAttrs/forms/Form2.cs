@@ -13,7 +13,7 @@ using System.Data.SqlClient;
 public class Form1 : System.Windows.Forms.Form
 {
 	
-	private const string NWindConnection = "DATABASE=northwind;SERVER=localhost;UID=sa;";
+	private static readonly string NWindConnection = System.Configuration.ConfigurationManager.ConnectionStrings["Northwind"].ConnectionString;
 
 	private System.Windows.Forms.Label Info;
 	private System.Windows.Forms.Button ButtonLoad;
