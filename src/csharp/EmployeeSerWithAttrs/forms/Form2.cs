@@ -740,9 +740,9 @@ public class Form1 : System.Windows.Forms.Form
 
 		// set Hired
 		XmlAttributes hiredAttrs = new XmlAttributes();
-		XmlElementAttribute birthdate = new XmlElementAttribute();
-		birthdate.ElementName = "hiredate";
-		hiredAttrs.XmlElements.Add(birthdate);
+		XmlElementAttribute hired = new XmlElementAttribute();
+		hired.ElementName = "hiredate";
+		hiredAttrs.XmlElements.Add(hired);
 		ao.Add(typeof(Employee), "Hired", hiredAttrs);
 		// notice that Age is not attributed, this way it is picked up by XmlSerializer
 		// from the unknown element called "birthdate" and then used to calculate the age
@@ -792,9 +792,9 @@ public class Form1 : System.Windows.Forms.Form
 		
 		// set Hired
 		XmlAttributes hiredAttrs = new XmlAttributes();
-		XmlAttributeAttribute birthdate = new XmlAttributeAttribute();
-		birthdate.AttributeName = "hiredate";
-		hiredAttrs.XmlAttribute = birthdate;
+		XmlAttributeAttribute hired = new XmlAttributeAttribute();
+		hired.AttributeName = "hiredate";
+		hiredAttrs.XmlAttribute = hired;
 		ao.Add(typeof(Employee), "Hired", hiredAttrs);
 		// notice that Age is not attributed, this way it is picked up by XmlSerializer
 		// from the unknown attribute called "birthdate" and then used to calculate the age
