@@ -828,14 +828,14 @@ public class Form1 : System.Windows.Forms.Form
 		// switch on missing elements
 		if (e.Element.Name=="birthdate") 
 		{
-			// c) calc Emp Age
+			// calc Emp Age
 			DateTime birthdate = DateTime.Parse(e.Element.InnerText);
 			emp.Age = DateTime.Now.Year - birthdate.Year;
 		}
 
 		if (e.Element.Name=="terr") 
 		{
-			// d) ddl population
+			// ddl population
 			if (emp.Territories==null)
 				emp.Territories = new System.Collections.Specialized.StringCollection();
 
